@@ -58,6 +58,7 @@ namespace Undying
   [Serializable]
   public class CustomFMODEventMixerBehaviour : FMODEventMixerBehaviour
   {
+    public bool isSfx;
   }
 }
 
