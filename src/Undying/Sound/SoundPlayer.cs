@@ -810,6 +810,7 @@ namespace Undying.Sound
                     }
                 }
             }
+            dic.Clear();
 
             foreach (KeyValuePair<string, EventInstance> instance in singleDic)
             {
