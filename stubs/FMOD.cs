@@ -136,9 +136,8 @@ namespace FMOD.Studio
 
         void Report(string what)
         {
-            get3DAttributes(out var attributes);
-            var where = instance.attachedTo != null ? $"on {instance.attachedTo.name} at {attributes.position}"
-                : instance.placed ? $"at {attributes.position}" : "flat";
+            var where = instance.attachedTo != null ? $"on {instance.attachedTo.name} at {instance.attachedTo.position}"
+                : instance.placed ? $"at {instance.attributes.position}" : "flat";
             var parameters = "";
             foreach (var parameter in instance.parameters)
                 parameters += $" {parameter.Key} {parameter.Value}";
