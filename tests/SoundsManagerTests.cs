@@ -36,7 +36,7 @@ namespace Undying.Tests
                 "event:/SFX/Object/GlassBreak01", "event:/SFX/Object/GlassBreak02", "event:/SFX/Object/Trap",
                 "event:/SFX/UI/MenuHighlight"
             }, SoundPlayer.dic.Keys.OrderBy(key => key, System.StringComparer.Ordinal));
-            Assert.Equal(80, SoundPlayer.dic.Values.Sum(list => list.Count) - 4);
+            Assert.Equal(84, SoundPlayer.dic.Values.Sum(list => list.Count));
             Assert.All(SoundPlayer.dic.Values.SelectMany(list => list), instance => Assert.True(Playing(instance)));
         }
 
