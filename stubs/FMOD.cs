@@ -44,7 +44,7 @@ namespace FMOD.Studio
         sealed class Instance
         {
             public string path;
-            public bool playing, paused, released, destroyed, placed;
+            public bool playing, paused, released, placed;
             public float volume = 1;
             public ATTRIBUTES_3D attributes;
             public Transform attachedTo;
@@ -58,7 +58,7 @@ namespace FMOD.Studio
             instance = new Instance { path = path };
         }
 
-        Instance Live => instance != null && !instance.destroyed ? instance : null;
+        Instance Live => instance != null && !(instance.released && !instance.playing) ? instance : null;
 
         public bool isValid() => Live != null;
 
@@ -75,7 +75,6 @@ namespace FMOD.Studio
         {
             if (Live == null) return;
             instance.playing = false;
-            instance.destroyed = instance.released;
             Report("stop");
         }
 
@@ -83,7 +82,6 @@ namespace FMOD.Studio
         {
             if (Live == null) return;
             instance.released = true;
-            instance.destroyed = !instance.playing;
         }
 
         public void getPlaybackState(out PLAYBACK_STATE state) =>
