@@ -6,9 +6,6 @@ namespace Undying.Tests
 {
     public class SoundConfigTests : SoundTest
     {
-        const string Cooking = "event:/SFX/AnlingCody/Cooking";
-        const string Shot = "event:/SFX/Weapons/Guns/Pistol Shoot";
-
         [Fact]
         public void Settings_WriteTheirDefaultsOnFirstRead_AndKeepWhatIsSet()
         {

@@ -8,9 +8,6 @@ namespace Undying.Tests
 {
     public class SoundPlayerTests : SoundTest
     {
-        const string Shot = "event:/SFX/Weapons/Guns/Pistol Shoot";
-        const string Click = "event:/SFX/UI/BagOpen";
-        const string Cooking = "event:/SFX/AnlingCody/Cooking";
         static readonly Vector3 Here = new Vector3(1, 2, 3);
 
         static PlayFMOD Emitter(string eventId, bool is3D)

@@ -11,6 +11,10 @@ namespace Undying.Tests
     /// <summary>Starts every test from an empty SoundPlayer and empty PlayerPrefs, and reads instances.</summary>
     public abstract class SoundTest
     {
+        protected const string Shot = "event:/SFX/Weapons/Guns/Pistol Shoot";
+        protected const string Click = "event:/SFX/UI/BagOpen";
+        protected const string Cooking = "event:/SFX/AnlingCody/Cooking";
+
         protected SoundTest()
         {
             SoundPlayer.singleDic.Clear();
