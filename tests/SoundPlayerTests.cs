@@ -87,6 +87,15 @@ namespace Undying.Tests
             var instance = SoundPlayer.dic[Shot][0];
             Assert.True(Playing(instance));
             Assert.Equal(Here, Position(instance));
+
+            // A GameObject without a Rigidbody: a second instance while the first plays, then reuse.
+            var bare = new GameObject("bare");
+            SoundPlayer.PlayOneShotAttached(Click, bare);
+            SoundPlayer.PlayOneShotAttached(Click, bare);
+            Assert.Equal(2, SoundPlayer.dic[Click].Count);
+            SoundPlayer.StopInstance(Click);
+            SoundPlayer.PlayOneShotAttached(Click, bare);
+            Assert.True(Playing(SoundPlayer.dic[Click][0]));
         }
 
         [Fact]

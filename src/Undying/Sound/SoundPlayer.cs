@@ -617,25 +617,21 @@ namespace Undying.Sound
                     if (playbackState == PLAYBACK_STATE.STOPPED)
                     {
                         RuntimeManager.DetachInstanceFromGameObject(instance);
-                        if (attachTarget.TryGetComponent<Rigidbody>(out Rigidbody rig))
-                        {
-                            RuntimeManager.AttachInstanceToGameObject(instance, attachTarget.transform, rig);
-                            instance.setVolume(SoundConfig.SoundEffectVolume);
-                            instance.start();
-                        }
+                        attachTarget.TryGetComponent<Rigidbody>(out Rigidbody rig);
+                        RuntimeManager.AttachInstanceToGameObject(instance, attachTarget.transform, rig);
+                        instance.setVolume(SoundConfig.SoundEffectVolume);
+                        instance.start();
                         return;
                     }
                 }
 
                 EventInstance ins = RuntimeManager.CreateInstance(RuntimeManager.PathToGUID(eventId));
 
-                if (attachTarget.TryGetComponent<Rigidbody>(out Rigidbody rig_))
-                {
-                    RuntimeManager.AttachInstanceToGameObject(ins, attachTarget.transform, rig_);
-                    ins.setVolume(SoundConfig.SoundEffectVolume);
-                    ins.start();
-                    dic[eventId].Add(ins);
-                }
+                attachTarget.TryGetComponent<Rigidbody>(out Rigidbody rig_);
+                RuntimeManager.AttachInstanceToGameObject(ins, attachTarget.transform, rig_);
+                ins.setVolume(SoundConfig.SoundEffectVolume);
+                ins.start();
+                dic[eventId].Add(ins);
             }
             else
             {
