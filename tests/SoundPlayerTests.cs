@@ -115,6 +115,7 @@ namespace Undying.Tests
 
             SoundPlayer.DropInstance("stove", Cooking);
             Assert.False(Playing(made));
+            Assert.False(SoundPlayer.singleDic.ContainsKey("stove" + Cooking));
             Assert.True(Playing(SoundPlayer.singleDic["pot" + Cooking]));
         }
 

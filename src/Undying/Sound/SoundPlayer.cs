@@ -463,6 +463,7 @@ namespace Undying.Sound
                     _instance.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
                     _instance.release();
                     _instance.clearHandle();
+                    singleDic.Remove(_holder);
                 }
             }
         }
