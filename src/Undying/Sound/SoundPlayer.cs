@@ -366,6 +366,7 @@ namespace Undying.Sound
                 }
                 else
                 {
+                    _instance.release();
                     _instance.clearHandle();
                 }
             }
@@ -394,6 +395,7 @@ namespace Undying.Sound
                 }
                 else
                 {
+                    _instance.release();
                     _instance.clearHandle();
                 }
             }
