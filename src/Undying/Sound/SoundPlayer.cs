@@ -804,9 +804,9 @@ namespace Undying.Sound
                     if (playbackState == PLAYBACK_STATE.PLAYING)
                     {
                         eventInstance.stop(STOP_MODE.IMMEDIATE);
-                        eventInstance.release();
-                        eventInstance.clearHandle();
                     }
+                    eventInstance.release();
+                    eventInstance.clearHandle();
                 }
             }
             dic.Clear();
