@@ -68,18 +68,18 @@ namespace Undying
   {
     public static void PlayHurtSound(Vector3 position)
     {
-      SoundPlayer.PlayOneShot(GameUtils.RandomString("event:/SFX/AnlingCody/AnlingHurt01",
-        "event:/SFX/AnlingCody/AnlingHurt02"), position);
+      SoundPlayer.PlayOneShot(GameUtils.RandomString(SoundPlayer.SFX_AC_AnlingHurt01,
+        SoundPlayer.SFX_AC_AnlingHurt02), position);
     }
 
     public static void PlayMomDieSound(Vector3 position)
     {
-      SoundPlayer.PlayOneShot("event:/SFX/AnlingCody/AnlingDie", position);
+      SoundPlayer.PlayOneShot(SoundPlayer.SFX_AC_AnlingDie, position);
     }
 
     public static void PlaySonDieSound(Vector3 position)
     {
-      SoundPlayer.PlayOneShot("event:/SFX/AnlingCody/CodyDie", position);
+      SoundPlayer.PlayOneShot(SoundPlayer.SFX_AC_CodyDie, position);
     }
 
     public static void PlayMenuHighLightSound()
@@ -87,7 +87,7 @@ namespace Undying
       // Any exception from this UI sound is logged and not rethrown, so the caller keeps running.
       try
       {
-        SoundPlayer.PlayOneShot2D("event:/SFX/UI/MenuHighlight");
+        SoundPlayer.PlayOneShot2D(SoundPlayer.SFX_UI_MenuHighlight);
       }
       catch (Exception e)
       {
@@ -98,14 +98,14 @@ namespace Undying
 
     public static void PlayTrapSound(Vector3 position)
     {
-      SoundPlayer.PlayOneShot("event:/SFX/Object/Trap", position);
+      SoundPlayer.PlayOneShot(SoundPlayer.SFX_Object_Trap, position);
     }
 
     public static void PlayGlassBreakSound(Vector3 position)
     {
       // One of two break variants is chosen on each call.
       SoundPlayer.PlayOneShot(
-        GameUtils.RandomString("event:/SFX/Object/GlassBreak01", "event:/SFX/Object/GlassBreak02"), position);
+        GameUtils.RandomString(SoundPlayer.SFX_Object_GlassBreak01, SoundPlayer.SFX_Object_GlassBreak02), position);
     }
   }
 }
