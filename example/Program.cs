@@ -22,7 +22,7 @@ static class Program
     {
         var here = new Vector3(2, 0, 5);
 
-        Heading("1. PlayFMOD: a 3D emitter and a flat one, Play() then Stop()");
+        Heading("PlayFMOD: a 3D emitter and a flat one, Play() then Stop()");
         var door = new GameObject("door");
         door.transform.position = here;
         var doorSound = door.AddComponent<PlayFMOD>();
@@ -36,31 +36,31 @@ static class Program
             emitter.Stop();
         }
 
-        Heading("2. Pooled one-shots: 3D twice, then 2D, forced to volume 0.5");
+        Heading("Pooled one-shots: 3D twice, then 2D, forced to volume 0.5");
         SoundPlayer.PlayOneShot(SoundPlayer.SFX_Shot, here);
         SoundPlayer.PlayOneShot(SoundPlayer.SFX_Shot, here);
         SoundPlayer.PlayOneShot2D(SoundPlayer.SFX_UI_Save);
         SoundPlayer.PlayOneShot2D(SoundPlayer.SFX_UI_BagOpen, 0.5f);
 
-        Heading("3. A one-shot attached to a GameObject with a Rigidbody");
+        Heading("A one-shot attached to a GameObject with a Rigidbody");
         var crate = new GameObject("crate");
         crate.transform.position = new Vector3(7, 1, 0);
         crate.AddComponent<Rigidbody>();
         SoundPlayer.PlayOneShotAttached(SoundPlayer.SFX_Object_BreakShelf, crate);
 
-        Heading("4. Single instances with Progress, then DropInstance");
+        Heading("Single instances with Progress, then DropInstance");
         SoundPlayer.PlayWithInstance(SoundPlayer.SFX_Foot, here, 0.25f);
         SoundPlayer.PlayWithInstance("anling", SoundPlayer.SFX_Cooking, here, 0.5f);
         SoundPlayer.CreateAndPlayWithInstance("cody", SoundPlayer.SFX_Crafting, here, 0.75f);
         SoundPlayer.PlayWith2DInstance("menu", SoundPlayer.SFX_UI_CodyNewSkill, 1);
         SoundPlayer.DropInstance("cody", SoundPlayer.SFX_Crafting);
 
-        Heading("5. An instance made elsewhere, registered with AddInstance");
+        Heading("An instance made elsewhere, registered with AddInstance");
         var rain = RuntimeManager.CreateInstance(RuntimeManager.PathToGUID("event:/SFXV2/Environment/Rain"));
         rain.start();
         SoundPlayer.AddInstance(rain);
 
-        Heading("8. Main-menu music, and 10. pause and resume through SoundConfig");
+        Heading("Main-menu music, and pause and resume through SoundConfig");
         var music = SoundPlayer.CreateMainMenuBGM(new Vector3(0, 0, 0));
         music.start();
         SoundConfig.pauseBGMAction = () => music.setPaused(true);
@@ -68,7 +68,7 @@ static class Program
         SoundConfig.Pause();
         SoundConfig.UnPause();
 
-        Heading("9. Settings, then 6. every instance's volume, pause and resume");
+        Heading("Settings, then every instance's volume, pause and resume");
         Console.WriteLine($"BGMLevel {SoundConfig.BGMLevel}, SoundEffectLevel {SoundConfig.SoundEffectLevel}, " +
                           $"BGMVolume {SoundConfig.BGMVolume}, SoundEffectVolume {SoundConfig.SoundEffectVolume}");
         SoundConfig.SoundEffectVolume = 0.8f;
@@ -78,14 +78,14 @@ static class Program
         SoundPlayer.PauseAllInstance();
         SoundPlayer.ResumeAllInstance();
 
-        Heading("5. RemoveInstance: the rain's owner takes it back, and volume no longer reaches it");
+        Heading("RemoveInstance: the rain's owner takes it back, and volume no longer reaches it");
         SoundPlayer.RemoveInstance(rain);
         SoundPlayer.SetAllInstanceVolume(0.7f);
         rain.getVolume(out var rainVolume);
         Console.WriteLine($"rain's volume {rainVolume}");
         rain.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
 
-        Heading("11. Gameplay sounds");
+        Heading("Gameplay sounds");
         SoundsManager.PlayHurtSound(here);
         SoundsManager.PlayGlassBreakSound(here);
         SoundsManager.PlayMomDieSound(here);
@@ -93,7 +93,7 @@ static class Program
         SoundsManager.PlayTrapSound(here);
         SoundsManager.PlayMenuHighLightSound();
 
-        Heading("12. The Timeline FMOD track, bound by a PlayableDirector");
+        Heading("The Timeline FMOD track, bound by a PlayableDirector");
         var track = new CustomFMODEventTrack();
         var clips = new[] { track.CreateClip<FMODEventPlayable>(), track.CreateClip<FMODEventPlayable>() };
         var cutscene = new GameObject("cutscene");
@@ -103,7 +103,7 @@ static class Program
             Console.WriteLine($"clip bound to {((FMODEventPlayable)clip.asset).TrackTargetObject.name}");
         Console.WriteLine($"mixer isSfx {mixer.GetBehaviour().isSfx}");
 
-        Heading("7. RemoveCraftInstance, then RemoveAllInstance");
+        Heading("RemoveCraftInstance, then RemoveAllInstance");
         SoundPlayer.RemoveCraftInstance();
         SoundPlayer.RemoveAllInstance();
     }
